@@ -1,0 +1,137 @@
+using UnityEngine;
+using System;
+using System.IO.Ports;
+
+/// <summary>
+/// Reads muscle voltage from the serial port each frame: during calibration it averages readings
+/// into a threshold, and during play it reports readings above that threshold.
+/// </summary>
+public class Sensor : MonoBehaviour
+{
+    SerialPort puerto_serial = new SerialPort("COM6", 9600);
+    private float voltaje;
+    public GameObject game;
+    private bool flag = false;
+    private int i = 0;
+    private float sum_voltaje = 0, avg_voltaje = 0;
+
+
+    void Update()
+    {
+        // Opening is retried every frame until it succeeds; an IOException leaves flag false so
+        // the next frame tries again.
+        if (!flag)
+        {
+            try
+            {
+                puerto_serial.Open();
+                flag = true;
+            }
+            catch (System.IO.IOException)
+            {
+
+            }
+
+        }
+        else
+        {
+            if (game.GetComponent<Game>().ObtenerEstadoJuego() == Game.GameState.juego && puerto_serial.IsOpen) // JUGANDO JUEGO
+            {
+                try
+                {
+                    float vol; // VARIABLE AUXILIAR
+                    // ReadLine blocks until a full line arrives, so a slow sender stalls the
+                    // frame; invariant culture makes "1.5" parse the same on any system locale.
+                    vol = float.Parse(puerto_serial.ReadLine(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat); // LECTURA DEL VALOR ENVIADO POR EL SENSOR (ARDUINO)
+
+                    // Readings at or below the calibrated average count as rest, so only a
+                    // contraction above it moves the vehicle.
+                    if (vol <= avg_voltaje) // LE DA 0 HASTA QUE NO SUPERE EL UMBRAL CALCULADO POR CALIBRACIÓN
+                    {
+                        voltaje = 0f;
+                    }
+                    else
+                    {
+                        voltaje = vol;
+                    }
+                }
+                catch (Exception)
+                {
+
+                }
+            }
+            if (game.GetComponent<Game>().ObtenerEstadoJuego() == Game.GameState.calibracion && puerto_serial.IsOpen) // JUGANDO CALIBRACION
+            {
+                try
+                {
+                    string line = puerto_serial.ReadLine(); // LECTURA DEL VALOR ENVIADO POR EL SENSOR (ARDUINO)
+                    voltaje = float.Parse(line, System.Globalization.CultureInfo.InvariantCulture.NumberFormat); // CONVERSIÓN DEL VALOR A TIPO FLOAT
+
+                    // Samples are summed only during the first 5 seconds of saved time; after that
+                    // the average is computed once.
+                    if (game.GetComponent<Game>().ObtenerTiempoGuardado() < 5) // TIEMPO DE LA CALIBRACIÓN (5 SEGUNDOS) 
+                    {
+                        sum_voltaje += voltaje;
+                        i++;
+                    }
+                    else // MÁXIMO VOLTAJE ES IGUAL AL PROMEDIO OBTENIDO
+                    {
+                        // avg_voltaje of 0 marks "not yet computed", so the division runs only
+                        // once per calibration; if the resting average itself comes out as 0, it
+                        // is recomputed on each later reading.
+                        if (avg_voltaje == 0)
+                        {
+                            // Example: readings 0.2, 0.3 and 0.4 give sum 0.9 and i 3, so the
+                            // threshold is 0.3. If no reading succeeded, i is 0 and the result is
+                            // NaN.
+                            avg_voltaje = sum_voltaje / i;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // Undoes one count after a failed read so that i stays no larger than the
+                    // number of samples added; it never goes below 0.
+                    if (i >= 1)
+                    {
+                        i--;
+                    }
+                }
+            }
+        }
+    }
+
+    public float GetVoltaje()
+    {
+        return voltaje;
+    }
+
+    public void CloseSerialPort()
+    {
+        puerto_serial.Close();
+    }
+
+    /// <summary>
+    /// Returns whether the port was opened, despite the name.
+    /// </summary>
+    public bool SetSerialPort()
+    {
+        return flag;
+    }
+
+    /// <summary>
+    /// Must be called before each calibration, because a nonzero avg_voltaje would stop a new
+    /// average from being computed.
+    /// </summary>
+    public void ValoresInicialesCalibracion()
+    {
+        i = 0;
+        sum_voltaje = 0;
+        avg_voltaje = 0;
+    }
+
+    public float GetAvgVoltaje()
+    {
+        return avg_voltaje;
+    }
+}
