@@ -62,7 +62,6 @@ namespace UnityEngine
         {
             g.destroyed = true;
             scene.Remove(g);
-            contacts.RemoveWhere(c => c.Item1.gameObject == g || c.Item2.gameObject == g);
             foreach (var child in g.transform.children) Remove(child.gameObject);
         }
 
