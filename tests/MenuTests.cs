@@ -20,14 +20,8 @@ public class MenuTests
     {
         File.Delete("COM6");
         World.Start();
-        foreach (var button in new[] { "btn_start", "btn_calibrate" })
-        {
-            World.Click(button);
-            World.Frames(0.1f);
-            Assert.True(World.Shown("txt_warningarduino"));
-            Assert.Equal("Conectar  Arduino", World.Text("txt_warningarduino"));
-            Assert.Equal(Game.GameState.inicio, World.Game.ObtenerEstadoJuego());
-        }
+        World.ClickWarns("btn_start", "Conectar  Arduino");
+        World.ClickWarns("btn_calibrate", "Conectar  Arduino");
     }
 
     [Fact]

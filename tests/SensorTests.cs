@@ -8,7 +8,7 @@ public class SensorTests
     {
         using var arduino = new Arduino(0.3f);
         World.Start();
-        World.Until(() => World.Get<Sensor>("sensor").SetSerialPort(), 2);
+        World.WaitForPort();
         World.Click("btn_calibrate");
         World.Frames(0.1f);
         Assert.StartsWith("Coloque  el  antebrazo", World.Text("txt_calibracion"));
@@ -31,12 +31,8 @@ public class SensorTests
     {
         using var arduino = new Arduino(0.3f);
         World.Start();
-        World.Until(() => World.Get<Sensor>("sensor").SetSerialPort(), 2);
-        World.Click("btn_start");
-        World.Frames(0.1f);
-        Assert.True(World.Shown("txt_warningarduino"));
-        Assert.Equal("Calibre  el  dispositivo", World.Text("txt_warningarduino"));
-        Assert.Equal(Game.GameState.inicio, World.Game.ObtenerEstadoJuego());
+        World.WaitForPort();
+        World.ClickWarns("btn_start", "Calibre  el  dispositivo");
     }
 
     [Fact]

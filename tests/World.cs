@@ -64,10 +64,22 @@ static class World
         }
     }
 
+    public static void WaitForPort() => Until(() => Get<Sensor>("sensor").SetSerialPort(), 2);
+
+    /// <summary>Clicks a menu button that must only warn: the warning shows and the game stays at the menu.</summary>
+    public static void ClickWarns(string button, string warning)
+    {
+        Click(button);
+        Frames(0.1f);
+        Assert.True(Shown("txt_warningarduino"));
+        Assert.Equal(warning, Text("txt_warningarduino"));
+        Assert.Equal(global::Game.GameState.inicio, Game.ObtenerEstadoJuego());
+    }
+
     /// <summary>Calibrates at the stand-in's voltage, as a player does, back to the menu.</summary>
     public static void Calibrate()
     {
-        Until(() => Get<Sensor>("sensor").SetSerialPort(), 2);
+        WaitForPort();
         Click("btn_calibrate");
         Frames(0.1f);
         Click("btn_siguiente");
