@@ -316,12 +316,13 @@ public class Game : MonoBehaviour
     {
         if (estado == GameState.calibracion)
         {
-            // Phase 3 returns to the menu. TiempoJuego is called after the state changes to inicio
-            // so that the accumulated time resets to 0.
+            // Phase 3 returns to the menu. TiempoJuego and GuardarTiempo are called after the state
+            // changes to inicio so that the accumulated and the saved time reset to 0.
             if (fase == 3)
             {
                 CambiarEstadoJuego("inicio");
                 TiempoJuego();
+                GuardarTiempo();
                 area_txt_calibracion.SetActive(false);
                 BtnSiguienteDesactivado();                
                 portada.SetActive(true);

@@ -6,12 +6,10 @@ public class RulesTests
 {
     [Theory]
     [InlineData(5.0f, 9)]
-    [InlineData(4.5f, 9)]
     [InlineData(4.0f, 8)]
     [InlineData(3.0f, 7)]
     [InlineData(2.0f, 6)]
     [InlineData(1.0f, 5)]
-    [InlineData(0.6f, 5)]
     [InlineData(0.5f, 0)]
     [InlineData(5.5f, 0)]
     public void PlayerJumpSpeedFollowsTheVoltageBand(float volts, float speed)

@@ -4,7 +4,7 @@ using Xunit;
 public class SensorTests
 {
     [Fact]
-    public void CalibrationTakesTheMeanOfTheRestingReadings()
+    public void EachCalibrationTakesTheMeanOfItsRestingReadings()
     {
         using var arduino = new Arduino(0.3f);
         World.Start();
@@ -24,6 +24,9 @@ public class SensorTests
         World.Frames(0.1f);
         Assert.True(World.Shown("btn_start"));
         Assert.Equal(0.3f, World.Get<Sensor>("sensor").GetAvgVoltaje(), 0.001f);
+        arduino.Send(0.5f);
+        World.Calibrate();
+        Assert.Equal(0.5f, World.Get<Sensor>("sensor").GetAvgVoltaje(), 0.001f);
     }
 
     [Fact]

@@ -139,7 +139,10 @@ namespace UnityEngine
             catch (Exception e)
             {
                 var inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
-                if (logged.Add(inner.GetType() + inner.Message + inner.StackTrace)) Console.Error.WriteLine(inner);
+                // Keyed on the first method outside System it went through: the frames around it vary.
+                var site = new StackTrace(inner).GetFrames().Select(f => f.GetMethod())
+                    .FirstOrDefault(m => !(m?.DeclaringType?.Namespace ?? "").StartsWith("System"));
+                if (logged.Add(inner.GetType() + inner.Message + site)) Console.Error.WriteLine(inner);
             }
         }
 
