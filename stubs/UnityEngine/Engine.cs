@@ -24,9 +24,15 @@ namespace UnityEngine
         /// <summary>Empties the world: no objects, no pending load, no quit.</summary>
         public static void Reset()
         {
-            foreach (var g in scene) g.destroyed = true;
-            scene.Clear(); pendingDestroy.Clear(); contacts.Clear(); Input.keysUp.Clear();
+            ClearScene();
+            pendingDestroy.Clear(); Input.keysUp.Clear();
             pendingScene = null; Application.hasQuit = false;
+        }
+
+        static void ClearScene()
+        {
+            foreach (var g in scene) g.destroyed = true;
+            scene.Clear(); contacts.Clear();
         }
 
         /// <summary>Makes Input.GetKeyUp(key) true for the next frame.</summary>
@@ -50,8 +56,7 @@ namespace UnityEngine
             {
                 string name = pendingScene;
                 pendingScene = null;
-                foreach (var g in scene) g.destroyed = true;
-                scene.Clear(); contacts.Clear();
+                ClearScene();
                 building = true;
                 try { SceneManager.builders[name](); } finally { building = false; }
                 foreach (var g in scene.ToArray()) Wake(g);
