@@ -8,7 +8,9 @@ using System.IO.Ports;
 /// </summary>
 public class Sensor : MonoBehaviour
 {
-    SerialPort puerto_serial = new SerialPort("COM6", 9600);
+    // A read gives up after 100 ms without a line, so a sensor that stops sending can't freeze the
+    // frame; the failed read is caught like any other.
+    SerialPort puerto_serial = new SerialPort("COM6", 9600) { ReadTimeout = 100 };
     private float voltaje;
     public GameObject game;
     private bool flag = false;
@@ -40,8 +42,8 @@ public class Sensor : MonoBehaviour
                 try
                 {
                     float vol; // VARIABLE AUXILIAR
-                    // ReadLine blocks until a full line arrives, so a slow sender stalls the
-                    // frame; invariant culture makes "1.5" parse the same on any system locale.
+                    // ReadLine waits for a full line, at most the port's read timeout; invariant
+                    // culture makes "1.5" parse the same on any system locale.
                     vol = float.Parse(puerto_serial.ReadLine(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat); // LECTURA DEL VALOR ENVIADO POR EL SENSOR (ARDUINO)
 
                     // Readings at or below the calibrated average count as rest, so only a
@@ -78,24 +80,20 @@ public class Sensor : MonoBehaviour
                     {
                         // avg_voltaje of 0 marks "not yet computed", so the division runs only
                         // once per calibration; if the resting average itself comes out as 0, it
-                        // is recomputed on each later reading.
-                        if (avg_voltaje == 0)
+                        // is recomputed on each later reading. Without any sample it stays 0, so
+                        // the game asks for a new calibration.
+                        if (avg_voltaje == 0 && i > 0)
                         {
                             // Example: readings 0.2, 0.3 and 0.4 give sum 0.9 and i 3, so the
-                            // threshold is 0.3. If no reading succeeded, i is 0 and the result is
-                            // NaN.
+                            // threshold is 0.3.
                             avg_voltaje = sum_voltaje / i;
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    // Undoes one count after a failed read so that i stays no larger than the
-                    // number of samples added; it never goes below 0.
-                    if (i >= 1)
-                    {
-                        i--;
-                    }
+                    // A failed read or parse throws before its sample is added, so i counts only
+                    // the samples in sum_voltaje and nothing is undone.
                 }
             }
         }

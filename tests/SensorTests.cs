@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +14,15 @@ public class SensorTests
         World.Frames(0.1f);
         Assert.StartsWith("Coloque  el  antebrazo", World.Text("txt_calibracion"));
         World.Click("btn_siguiente");
-        World.Frames(4.5f);
+        World.Frames(1f);
+        // The sensor goes silent for half a second of frames: they go on, and add no samples.
+        arduino.Signal("STOP");
+        var silent = Task.Run(() => World.Frames(0.5f));
+        bool ran = silent.Wait(10000);
+        arduino.Signal("CONT");
+        silent.Wait();
+        Assert.True(ran, "the frames froze while the sensor was silent");
+        World.Frames(3f);
         Assert.StartsWith("Mantenga  la  posición", World.Text("txt_calibracion"));
         Assert.False(World.Shown("btn_siguiente"));
         World.Until(() => World.Shown("btn_siguiente"), 3);

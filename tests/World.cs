@@ -148,6 +148,9 @@ sealed class Arduino : IDisposable
         Thread.Sleep(50);
     }
 
+    /// <summary>Sends the stand-in's process a signal: STOP silences the sensor, CONT brings it back.</summary>
+    public void Signal(string name) => Process.Start("kill", "-" + name + " " + process.Id).WaitForExit();
+
     public void Dispose()
     {
         process.StandardInput.Close();
