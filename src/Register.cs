@@ -107,7 +107,6 @@ public class Register : MonoBehaviour
 			try 
 			{
 				databaseConnection.Open ();
-				// The reader and the connection here are never closed on either path.
 				MySqlDataReader reader = command.ExecuteReader ();
 				if (reader.HasRows) 
 				{
@@ -138,6 +137,11 @@ public class Register : MonoBehaviour
 				historial_zone.SetActive (false);
 				txt_warning.text = "*No  se  puede  conectar  al  host  " +
 					"de  MySql  especificado.  Revisar  conexion.";
+			}
+			finally
+			{
+				// Closing the connection closes its reader too, on every path.
+				databaseConnection.Close ();
 			}
 		}
 	}
@@ -248,7 +252,6 @@ public class Register : MonoBehaviour
 				registrado = true;	
 			}
 			reader.Close ();
-			databaseConnection.Close ();
 			connection_error = false;
 		} 
 		catch(MySqlException) 
@@ -256,6 +259,10 @@ public class Register : MonoBehaviour
 			connection_error = true;
 			txt_warning.text = "*No  se  puede  conectar  al  host  de  " +
 				"MySql  especificado.  Revisar  conexion.";
+		}
+		finally
+		{
+			databaseConnection.Close ();
 		}
 		return registrado;
 	}
@@ -273,10 +280,10 @@ public class Register : MonoBehaviour
 		string total_paredes = jugador.GetComponent<Player>().GetCantWalls().ToString();
 		string total_monedas = jugador.GetComponent<Player>().GetCantMoneys().ToString();
 		string total_fisuras = jugador.GetComponent<Player>().GetCantFissures().ToString();
-		// Date and time are read from two separate Now calls, so a run just at midnight can pair a
-		// date with the next day's time.
-		string fecha = System.DateTime.Now.ToString("yyyy-MM-dd");
-		string hora = System.DateTime.Now.ToString("HH:mm:ss");
+		// Date and time come from one reading of the clock, so they always belong together.
+		System.DateTime ahora = System.DateTime.Now;
+		string fecha = ahora.ToString("yyyy-MM-dd");
+		string hora = ahora.ToString("HH:mm:ss");
 		MySqlConnection databaseConnection = new MySqlConnection (connectionString);
 		try 
 		{
@@ -305,7 +312,6 @@ public class Register : MonoBehaviour
 				AgregarParametrosHistorial(command4, total_paredes, total_monedas, total_fisuras, fecha, hora);
 				command4.ExecuteReader ();
 			}
-			databaseConnection.Close ();
 			// Completion is only signalled when every insert succeeded; a failure leaves the
 			// warning text as the only outcome.
 			game.SendMessage("RegisterIsCompleted", true);
@@ -314,6 +320,10 @@ public class Register : MonoBehaviour
 		{
 			txt_warning.text = "*No  se  puede  conectar  al  host  de  " +
 				"MySql  especificado.  Revisar  conexion.";
+		}
+		finally
+		{
+			databaseConnection.Close ();
 		}
 	}
 

@@ -107,7 +107,9 @@ public class DatabaseTests
             World.Click("btn_register");
             World.Frames(0.1f);
             World.Type("rut", Rut);
-            World.Click("btn_search");
+            // More searches than the connection pool holds: each one gives its connection back.
+            for (int search = 0; search < 101; search++)
+                World.Click("btn_search");
             Assert.True(World.Shown("txt_hora_registro"));
             Assert.Equal("HORA_REGISTRO\n10:20:30\n08:00:00\n", World.Text("txt_hora_registro"));
             Assert.Equal("TOTAL_PAREDES\n3\n1\n", World.Text("txt_total_paredes"));
