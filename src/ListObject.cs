@@ -33,12 +33,13 @@ public class ListObject : MonoBehaviour
 			if(monedas.Count == 0 && buscador_monedas.Length != 0) 
 			{
 				// With an empty list the first tagged object found is taken; later calls take the
-				// last one returned by the tag search, assuming it is the one just created.
+				// one found that the list does not hold yet, the one just created, since the tag
+				// search returns the objects in no set order.
 				monedas.Add(buscador_monedas[0]);	
 			}
 			else if(buscador_monedas.Length != 0)
 			{
-				monedas.Add(buscador_monedas[buscador_monedas.Length-1]);	
+				monedas.Add(System.Array.Find(buscador_monedas, nuevo => !monedas.Contains(nuevo)));	
 			}
 		}
 		else if(tipo_objeto == "f")
@@ -51,7 +52,7 @@ public class ListObject : MonoBehaviour
 			}
 			else if(buscador_fisuras.Length != 0)
 			{
-				fisuras.Add(buscador_fisuras[buscador_fisuras.Length-1]);	
+				fisuras.Add(System.Array.Find(buscador_fisuras, nuevo => !fisuras.Contains(nuevo)));	
 			}
 		}
 		else if(tipo_objeto == "p")
@@ -64,7 +65,7 @@ public class ListObject : MonoBehaviour
 			}
 			else if(buscador_pared.Length != 0 )
 			{
-				pared.Add(buscador_pared[buscador_pared.Length-1]);		
+				pared.Add(System.Array.Find(buscador_pared, nuevo => !pared.Contains(nuevo)));		
 			}	
 		}
 		else if(tipo_objeto == "t")
@@ -77,7 +78,7 @@ public class ListObject : MonoBehaviour
 			}
 			else if(buscador_trampolines.Length != 0)
 			{
-				trampolin.Add(buscador_trampolines[buscador_trampolines.Length-1]);	
+				trampolin.Add(System.Array.Find(buscador_trampolines, nuevo => !trampolin.Contains(nuevo)));	
 			}
 		}
 
