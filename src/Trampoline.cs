@@ -20,9 +20,9 @@ public class Trampoline : MonoBehaviour
 
     public void MoverTrampolin()
     {
-        // Dividing by deltaTime keeps the speed per frame constant, so a higher frame rate moves
-        // the object faster in world units. Example: speed 0.1 at deltaTime 0.02 gives
-        // 0.14/0.00158, about 88.6.
+        // ObtenerVelocidad already includes this frame's deltaTime, and dividing by deltaTime
+        // cancels it, so the speed in world units per second is the same at any frame rate.
+        // Example: speed 0.1 at deltaTime 0.02 gives 0.14/0.00158, about 88.6.
         velocidad_trampoline = canvas.GetComponent<Game>().ObtenerVelocidad() * 1.4f / (0.079f * Time.deltaTime);
         rgbdtrampoline.velocity = Vector2.left * velocidad_trampoline;
     }
