@@ -209,7 +209,7 @@ public class Game : MonoBehaviour
     /// </summary>
     public void InicarJuego()
     {   
-        if (sensor.GetComponent<Sensor>().SetSerialPort())
+        if (sensor.GetComponent<Sensor>().SerialPortOpened())
         {
             if (sensor.GetComponent<Sensor>().GetAvgVoltaje() != 0)
             {
@@ -271,7 +271,7 @@ public class Game : MonoBehaviour
     #region Calibracion
     public void Calibrar()
     {
-        if (sensor.GetComponent<Sensor>().SetSerialPort())
+        if (sensor.GetComponent<Sensor>().SerialPortOpened())
         {
             CambiarEstadoJuego("calibracion");            
             portada.SetActive(false);

@@ -13,21 +13,21 @@ public class Sensor : MonoBehaviour
     SerialPort puerto_serial = new SerialPort("COM6", 9600) { ReadTimeout = 100 };
     private float voltaje;
     public GameObject game;
-    private bool flag = false;
+    private bool puerto_abierto = false;
     private int i = 0;
     private float sum_voltaje = 0, avg_voltaje = 0;
 
 
     void Update()
     {
-        // Opening is retried every frame until it succeeds; an IOException leaves flag false so
-        // the next frame tries again.
-        if (!flag)
+        // Opening is retried every frame until it succeeds; an IOException leaves puerto_abierto
+        // false so the next frame tries again.
+        if (!puerto_abierto)
         {
             try
             {
                 puerto_serial.Open();
-                flag = true;
+                puerto_abierto = true;
             }
             catch (System.IO.IOException)
             {
@@ -110,11 +110,11 @@ public class Sensor : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns whether the port was opened, despite the name.
+    /// Returns whether the port has been opened; closing it does not reset this.
     /// </summary>
-    public bool SetSerialPort()
+    public bool SerialPortOpened()
     {
-        return flag;
+        return puerto_abierto;
     }
 
     /// <summary>

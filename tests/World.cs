@@ -64,7 +64,7 @@ static class World
         }
     }
 
-    public static void WaitForPort() => Until(() => Get<Sensor>("sensor").SetSerialPort(), 2);
+    public static void WaitForPort() => Until(() => Get<Sensor>("sensor").SerialPortOpened(), 2);
 
     /// <summary>Clicks a menu button that must only warn: the warning shows and the game stays at the menu.</summary>
     public static void ClickWarns(string button, string warning)
