@@ -71,9 +71,9 @@ public static class SampleScene
         Node("ground", null, 0, -1).AddComponent<BoxCollider2D>().size = new Vector2(100, 1);
         var destructor = Node("Destructor", null, -12);
         destructor.tag = "Destructor";
-        var wall = destructor.AddComponent<BoxCollider2D>();
-        wall.size = new Vector2(1, 100);
-        wall.isTrigger = true;
+        var trigger = destructor.AddComponent<BoxCollider2D>();
+        trigger.size = new Vector2(1, 100);
+        trigger.isTrigger = true;
 
         Prefab<Money>("money_prefab", "Money", true);
         Prefab<Wall>("wall_prefab", "Wall", false);

@@ -35,7 +35,7 @@ public class Game : MonoBehaviour
     public GameObject nivel_final;
     public GameObject lista_objetos;
     public GameObject tutorial;
-    private bool flag = false;
+    private bool tiempo_fin_guardado = false;
     private bool register_completed = false;
 
 
@@ -170,12 +170,12 @@ public class Game : MonoBehaviour
             // The serial port is closed on every frame spent in fin, not just once.
             sensor.GetComponent<Sensor>().CloseSerialPort();
             lista_objetos.SendMessage("DetenerMovimientoObjetos");
-            // The time is captured only on the first frame in fin, and flag makes the registration
-            // delay measure from that moment.
-            if (flag == false)
+            // The time is captured only on the first frame in fin, and tiempo_fin_guardado makes the
+            // registration delay measure from that moment.
+            if (tiempo_fin_guardado == false)
             {
                 GuardarTiempo();
-                flag = true;
+                tiempo_fin_guardado = true;
             }
             // The registration screen opens while the elapsed whole seconds equal exactly 2, and
             // AbrirRegistro is sent on every frame during that second.
